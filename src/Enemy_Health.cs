@@ -83,6 +83,7 @@ public class Enemy_Health : MonoBehaviour
 				if (snareTimer >= snareThreshold) 
 				{
 					snareTimer = 0;
+					damageTicks = 0;
 					DeductHealth (snareDamage);
 					enemyMaster.isSnared = false;
 					snareParticles.SetActive (false);

@@ -295,8 +295,6 @@ public class GameEvent_Master : MonoBehaviour
 		{
 			PlayerTakeDamageEvent(curValue, maxValue);
 		}
-        playerCurEnergy = curValue;
-        playerEnergy = maxValue;
 	}
 
 	public void CallPlayerTakeHealEvent(int curValue, int maxValue)
@@ -305,9 +303,6 @@ public class GameEvent_Master : MonoBehaviour
 		{
 			PlayerTakeHealEvent(curValue, maxValue);
 		}
-
-        playerCurStamina = curValue;
-        playerStamina = maxValue;
 	}
 
 	 public void CallPlayerGainsCollectableEvent(Item item)
@@ -332,6 +327,8 @@ public class GameEvent_Master : MonoBehaviour
         {
             PlayerSetEnergyEvent(curValue, maxValue);
         }
+        playerCurEnergy = curValue;
+        playerEnergy = maxValue;
      }
 
      public void CallPlayerSetStaminaEvent(int curValue, int maxValue)
@@ -340,6 +337,8 @@ public class GameEvent_Master : MonoBehaviour
         {
             PlayerSetStaminaEvent(curValue, maxValue);
         }
+        playerCurStamina = curValue;
+        playerStamina = maxValue;
      }
 
     public void CallPlayerSetRecoveryBarEvent(int curValue, int maxValue)
@@ -379,6 +378,8 @@ public class GameEvent_Master : MonoBehaviour
         {
             MenuToggleInputEvent(value);
         }
+
+        isMenuOn = value;
      }
 
     public void CallPlayerSetStatHealth(int value)
