@@ -134,6 +134,11 @@ public class Enemy_NavPursue : MonoBehaviour
 					}
 					enemy_Master.isOnRoute = true;
 				}
+				else if (enemy_Master.isOnRoute) 
+				{
+					enemy_Master.isOnRoute = false;
+					enemy_Master.CallEnemyReachedNavTargetEvent ();
+				}
 			}
 		}
 	}

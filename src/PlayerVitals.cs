@@ -154,7 +154,7 @@ public class PlayerVitals : MonoBehaviour
          case <= 0 when playerMaster.canJump:
             playerMaster.canJump = false;
             break;
-         default:
+         case >= 1 when playerMaster.canJump == false:
             playerMaster.canJump = true;
             break;
       }
