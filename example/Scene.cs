@@ -42,7 +42,7 @@ public static class Scene
         else
         {
             Hunt hunt = weapon.AddComponent<Hunt>();
-            hunt.snareOrigin = Child(weapon, "SnareOrigin", new Vector3(0.3f, 0.8f, 0.5f)).transform;
+            hunt.snareOrigin = Child(weapon, "SnareOrigin", new Vector3(0.5f, 0.8f, 0.5f)).transform;
             hunt.snareParticleEffect = Root("SnareOrb", Vector3.zero);
             hunt.snareParticleEffect.AddComponent<HunterSnare>();
             hunt.snareParticleEffect.AddComponent<Rigidbody>().isKinematic = true;
@@ -105,7 +105,7 @@ public static class Scene
     static GameObject Enemy(string name, Vector3 position)
     {
         GameObject enemy = Root(name, position, "Enemy");
-        enemy.AddComponent<Enemy_Master>();
+        enemy.AddComponent<Enemy_Master>().curHealth = 100;
         enemy.AddComponent<Enemy_Health>().snareParticles = Child(enemy, "SnareParticles", new Vector3(0, 1, 0));
         enemy.GetComponent<Enemy_Health>().snareParticles.SetActive(false);
         enemy.AddComponent<Enemy_NavPursue>();
