@@ -179,10 +179,7 @@ public class PlayerTests : GameTest
     [Fact]
     public void ReturnWhileDeadWithNoSpawnPointPostsTheScoreToTheLeaderboard()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = FreePort();
         string file = Path.GetTempFileName();
         HttpListener server = LeaderboardServer.Start(port, file);
         try
@@ -201,6 +198,36 @@ public class PlayerTests : GameTest
             server.Stop();
             File.Delete(file);
         }
+    }
+
+    [Fact]
+    public void GameOverWithTheLeaderboardDownLogsTheError()
+    {
+        int port = FreePort();
+        GameObject.Find("GameEventObject").GetComponent<DataInserter>().insertUserURL = $"http://localhost:{port}/";
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            gameEventMaster.CallDestroySpawnPointEvent(gameEventMaster.playerSpawnPositionCurrent);
+            playerMaster.CallPlayerTakesDamageEvent(100);
+            Tap("Return");
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Contains($"localhost:{port}", log.ToString());
+    }
+
+    static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's navigation agent: no navigation mesh, it walks straight at the
-// destination and stops within its stopping distance.
+// destination, at its own height as if on flat ground, and stops within its stopping distance.
 
 namespace UnityEngine.AI
 {
@@ -12,7 +12,7 @@ namespace UnityEngine.AI
 
         public bool SetDestination(Vector3 target)
         {
-            destination = target;
+            destination = new Vector3(target.x, transform.position.y, target.z);
             hasPath = true;
             return true;
         }
