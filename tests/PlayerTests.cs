@@ -177,7 +177,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void ReturnWhileDeadWithNoSpawnPointPostsTheScoreToTheLeaderboard()
+    public async System.Threading.Tasks.Task ReturnWhileDeadWithNoSpawnPointPostsTheScoreToTheLeaderboard()
     {
         int port = FreePort();
         string file = Path.GetTempFileName();
@@ -190,7 +190,7 @@ public class PlayerTests : GameTest
             Tap("Return");
             playerMaster.CallPlayerTakesDamageEvent(100);
             Tap("Return");
-            string rows = new HttpClient().GetStringAsync($"http://localhost:{port}/").Result;
+            string rows = await new HttpClient().GetStringAsync($"http://localhost:{port}/");
             Assert.Equal($"Tester\t3\t-100\t{gameEventMaster.playerTime}\n", rows);
         }
         finally
