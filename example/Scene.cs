@@ -43,6 +43,7 @@ public static class Scene
         {
             Hunt hunt = weapon.AddComponent<Hunt>();
             hunt.snareOrigin = Child(weapon, "SnareOrigin", new Vector3(0.5f, 0.8f, 0.5f)).transform;
+            hunt.snareDamage = 5;
             hunt.snareParticleEffect = Root("SnareOrb", Vector3.zero);
             hunt.snareParticleEffect.AddComponent<HunterSnare>();
             hunt.snareParticleEffect.AddComponent<Rigidbody>().isKinematic = true;

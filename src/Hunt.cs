@@ -116,6 +116,7 @@ public class Hunt : MonoBehaviour
             properSnareOrbTransform = snareOrigin.GetComponentInChildren<Transform>().position;
             properSnareOrbRotation = snareOrigin.GetComponentInChildren<Transform>().rotation;
             snareOrigin.GetComponentInChildren<HunterSnare>().originTransform = myTransform.forward;
+            snareOrigin.GetComponentInChildren<HunterSnare>().snareDamage = snareDamage;
             snareOrigin.GetComponentInChildren<HunterSnare>().CallShoot();
         }
 

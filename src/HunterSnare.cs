@@ -7,7 +7,7 @@ public class HunterSnare : MonoBehaviour
 
     private float moveSpeed = 40f;
     private Vector3 moveDirection = Vector3.forward;
-	private int snareDamage = 5;
+	public int snareDamage = 5;
     private int snareTime = 4;
 
     void SetInitialReferences()

@@ -56,8 +56,12 @@ public class GameTests : GameTest
         Assert.Equal((120, 150, 20, 20, 12, 12), (vitals.curHealth, vitals.maxHealth, vitals.curEnergy, vitals.maxEnergy, vitals.curStamina, vitals.maxStamina));
         gameEventMaster.CallPlayerSetStatPower(3);
         Anim("CallPlaceGlyphEvent");
-        Assert.Equal(3, player.GetComponentInChildren<Hunt>().snareDamage);
         Assert.Equal(40, GameObject.Find("Glyph").GetComponentInChildren<GlyphTrap>().glyphDamage);
+        Wait(1.5f);
+        Anim("CallNewSnareOrbEvent");
+        Anim("CallSnareFlickEvent");
+        Wait(4.2f);
+        Assert.Equal(88, Enemy<Enemy_Health>(2).enemyHealth);
     }
 
     [Fact]
