@@ -43,12 +43,16 @@ public static class LeaderboardServer
             {
                 return; // The listener was stopped.
             }
-            string answer = File.Exists(file) ? File.ReadAllText(file) : "";
+            string answer;
             if (context.Request.HttpMethod == "POST")
             {
                 NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
                 answer = string.Join("\t", form["name"], form["className"], form["score"], form["timeScore"]) + "\n";
                 File.AppendAllText(file, answer);
+            }
+            else
+            {
+                answer = File.Exists(file) ? File.ReadAllText(file) : "";
             }
             byte[] body = Encoding.UTF8.GetBytes(answer);
             context.Response.OutputStream.Write(body, 0, body.Length);

@@ -129,11 +129,12 @@ namespace UnityEngine
             }
 
             var touching = new HashSet<(BoxCollider, BoxCollider)>();
+            var bounds = colliders.ConvertAll(collider => collider.Bounds());
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    if (CanTouch(colliders[i], colliders[j]) && Touch(colliders[i].Bounds(), colliders[j].Bounds())) touching.Add(Pair(colliders[i], colliders[j]));
+                    if (CanTouch(colliders[i], colliders[j]) && Touch(bounds[i], bounds[j])) touching.Add(Pair(colliders[i], colliders[j]));
                 }
             }
             foreach (var pair in touching) Tell(pair, contacts.Contains(pair) ? "Stay" : "Enter");
