@@ -95,6 +95,12 @@ public class Enemy_Health : MonoBehaviour
 
 	void DeductHealth (int amount)
 	{
+		// A dead enemy takes no more hits, so death, its points and its destroy happen once.
+		if (enemyHealth <= 0) 
+		{
+			return;
+		}
+
 		enemyHealth -= amount;
 		// curHealth mirrors health so other components, such as Enemy_Knockdown, can read it.
 		enemyMaster.curHealth = enemyHealth;

@@ -29,7 +29,7 @@ public class Enemy_NavPursue : MonoBehaviour
 	{
 		enemy_Master = GetComponent <Enemy_Master>();
 
-		// The agent is optional; AttemptToChaseTarget and DisableThis skip it when it is absent.
+		// The agent is optional; StopOnSnare, AttemptToChaseTarget and DisableThis skip it when it is absent.
 		if (GetComponent <NavMeshAgent>() != null) 
 		{
 			navMeshAgent = GetComponent <NavMeshAgent>();
@@ -106,7 +106,10 @@ public class Enemy_NavPursue : MonoBehaviour
 	void StopOnSnare (int dummy, int dummy2)
 	{
 		// Setting the destination to the current position makes the agent stop where it is.
-		navMeshAgent.SetDestination (transform.position);
+		if (navMeshAgent != null) 
+		{
+			navMeshAgent.SetDestination (transform.position);
+		}
 	}
 
 

@@ -175,9 +175,9 @@ public class GameEvent_Master : MonoBehaviour
 		if (PlayerDeathEvent != null)
 		{
 			PlayerDeathEvent();
-			isPlayerInputAllowed = false;
-            isPlayerAlive = false;
 		}
+        isPlayerInputAllowed = false;
+        isPlayerAlive = false;
 	}
 
 	

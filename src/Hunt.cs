@@ -113,8 +113,8 @@ public class Hunt : MonoBehaviour
     {
         if (snareOrigin.GetComponentInChildren<HunterSnare>() != null)
         {
-            properSnareOrbTransform = snareOrigin.GetComponentInChildren<Transform>().position;
-            properSnareOrbRotation = snareOrigin.GetComponentInChildren<Transform>().rotation;
+            properSnareOrbTransform = snareOrigin.GetComponentInChildren<HunterSnare>().transform.position;
+            properSnareOrbRotation = snareOrigin.GetComponentInChildren<HunterSnare>().transform.rotation;
             snareOrigin.GetComponentInChildren<HunterSnare>().originTransform = myTransform.forward;
             snareOrigin.GetComponentInChildren<HunterSnare>().snareDamage = snareDamage;
             snareOrigin.GetComponentInChildren<HunterSnare>().CallShoot();

@@ -65,7 +65,7 @@ public class KnockdownCube_Collisions : MonoBehaviour
     {
         checkTimer = 0f;
 
-        if (myRigidbody.velocity.x >= 0.5f || myRigidbody.velocity.y >= 0.5f)
+        if (myRigidbody.velocity.magnitude >= 0.5f)
         {
             if (haveDustParticlesBeenCalled == false)
             {

@@ -28,7 +28,7 @@ public class MakeWaterNoise : MonoBehaviour
 
 		for (int i = 0; i < vertices.Length; i++)
 		{
-			vertices[i].y = CalculateHeight(vertices[i].x, vertices[i].y) * power;
+			vertices[i].y = CalculateHeight(vertices[i].x, vertices[i].z) * power;
 		}
 
 		mf.mesh.vertices = vertices;

@@ -137,6 +137,7 @@ public class PlayerInput : MonoBehaviour
          }
          else
          {
+            shouldSendData = true;
             dataInserter.name = gameEventMaster.playerName;
             if (gameEventMaster.playerClass == "Fighter")
             {

@@ -174,7 +174,7 @@ public class PlayerVitals : MonoBehaviour
       //Energy Regen
       if (isEnergyRegening == true)
       {
-         if (curEnergy == (maxEnergy - reservedEnergy))
+         if (curEnergy >= (maxEnergy - reservedEnergy))
          {
             isEnergyRegening = false;
             hasEnergyDelayHappened = false;
@@ -262,7 +262,11 @@ public class PlayerVitals : MonoBehaviour
       if (curHealth <= 0)
       {
          curHealth = 0;
-         gameEventMaster.CallPlayerDeathEvent();
+         if (playerMaster.isDead == false)
+         {
+            gameEventMaster.CallPlayerDeathEvent();
+            playerMaster.isDead = true;
+         }
       }
    }
    
@@ -296,11 +300,11 @@ public class PlayerVitals : MonoBehaviour
    private void SpendEnergy(int value)
    {
       curEnergy -= value;
-      gameEventMaster.CallPlayerSetEnergyEvent(curEnergy, maxEnergy);
       if (curEnergy <= 0)
       {
          curEnergy = 0;
       }
+      gameEventMaster.CallPlayerSetEnergyEvent(curEnergy, maxEnergy);
    }
 
    private void ReserveEnergy(int value)

@@ -26,6 +26,12 @@ public class EnemyTests : GameTest
         enemyMaster.CallEnemySetNavTargetEvent(Target(enemyMaster.transform.position + new Vector3(0, 0, 4)));
         Wait(0.5f);
         Assert.Equal(enemyMaster.walkSpeed, agent.speed);
+        var agentless = new GameObject("Agentless");
+        agentless.AddComponent<Enemy_Master>();
+        agentless.AddComponent<Enemy_Health>().snareParticles = new GameObject("SnareParticles");
+        agentless.AddComponent<Enemy_NavPursue>();
+        agentless.GetComponent<Enemy_Master>().CallEnemySnareEvent(5, 4);
+        Assert.True(agentless.GetComponent<Enemy_Master>().isSnared);
     }
 
     [Fact]
@@ -41,7 +47,10 @@ public class EnemyTests : GameTest
         enemyMaster.CallEnemyDeductHealthEvent(60);
         Assert.Equal(20, gameEventMaster.playerScore);
         Assert.False(Enemy<Enemy_NavPursue>(1).enabled || Enemy<NavMeshAgent>(1).enabled);
-        Wait(9.9f);
+        Wait(0.3f);
+        enemyMaster.CallEnemyDeductHealthEvent(10);
+        Assert.Equal(20, gameEventMaster.playerScore);
+        Wait(9.6f);
         Assert.NotNull(GameObject.Find("Enemy1"));
         Wait(9.2f);
         Assert.Null(GameObject.Find("Enemy1"));
@@ -124,5 +133,6 @@ public class EnemyTests : GameTest
         Vector3[] after = mesh.vertices;
         Assert.All(after, vertex => Assert.InRange(vertex.y, 0f, 3f));
         Assert.Contains(after, vertex => System.Array.FindIndex(before, old => old.x == vertex.x && old.z == vertex.z && old.y != vertex.y) >= 0);
+        Assert.NotEqual(after[0].y, after[3].y);
     }
 }

@@ -142,6 +142,10 @@ public class PlayerTests : GameTest
         playerMaster.CallPlayerUnReservesEnergyEvent(2);
         Wait(3f);
         Assert.Equal(10, vitals.curEnergy);
+        playerMaster.CallPlayerReservesEnergyEvent(2);
+        playerMaster.CallPlayerNotFire1InputEvent();
+        Wait(3f);
+        Assert.Equal(10, vitals.curEnergy);
     }
 
     [Fact]
@@ -189,6 +193,7 @@ public class PlayerTests : GameTest
             playerMaster.CallPlayerTakesDamageEvent(100);
             Tap("Return");
             playerMaster.CallPlayerTakesDamageEvent(100);
+            Tap("Return");
             Tap("Return");
             string rows = await new HttpClient().GetStringAsync($"http://localhost:{port}/");
             Assert.Equal($"Tester\t3\t-100\t{gameEventMaster.playerTime}\n", rows);
