@@ -4,7 +4,7 @@ public class GlyphTrap : MonoBehaviour
 {
 	public ParticleSystem spinningGlyphParticle;
 	public GameObject laserBeamParticles;
-	private ParticleSystem.MainModule ma;
+	private ParticleSystem.MainModule mainModule;
 	private float timeStartedLerping;
 	private float timeTakenToLerp = 1f;
 	private Color whiteColor = Color.white;
@@ -19,7 +19,7 @@ public class GlyphTrap : MonoBehaviour
 
 	void SetInitialReferences()
 	{
-		ma = spinningGlyphParticle.main;
+		mainModule = spinningGlyphParticle.main;
 		playerMaster = GameObject.Find("PlayerObject").GetComponent<Player_Master>();
         playerMaster.CallPlayerReservesEnergyEvent(2);
 
@@ -39,10 +39,10 @@ public class GlyphTrap : MonoBehaviour
 	{
 		if (shouldBeLerping == true)
 		{
-			float pp = (Time.time - timeStartedLerping)/timeTakenToLerp;
-			ma.startColor = Color.Lerp(whiteColor, redColor, pp);
+			float percentageComplete = (Time.time - timeStartedLerping)/timeTakenToLerp;
+			mainModule.startColor = Color.Lerp(whiteColor, redColor, percentageComplete);
 
-			if (pp >= 1f)
+			if (percentageComplete >= 1f)
 			{
 				shouldBeLerping = false;
 				canDamageEnemy = true;

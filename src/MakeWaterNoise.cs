@@ -7,11 +7,11 @@ public class MakeWaterNoise : MonoBehaviour
 	public float timeScale = 1f;
 	private float offsetX;
 	private float offsetY;
-	private MeshFilter mf;
+	private MeshFilter meshFilter;
 
 	void Start()
 	{
-		mf = GetComponent<MeshFilter>();
+		meshFilter = GetComponent<MeshFilter>();
 		MakeNoise();
 	}
 
@@ -24,14 +24,14 @@ public class MakeWaterNoise : MonoBehaviour
 
 	void MakeNoise()
 	{
-		Vector3[] vertices = mf.mesh.vertices;
+		Vector3[] vertices = meshFilter.mesh.vertices;
 
 		for (int i = 0; i < vertices.Length; i++)
 		{
 			vertices[i].y = CalculateHeight(vertices[i].x, vertices[i].z) * power;
 		}
 
-		mf.mesh.vertices = vertices;
+		meshFilter.mesh.vertices = vertices;
 	}
 
 	float CalculateHeight(float x, float y)
