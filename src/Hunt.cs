@@ -124,7 +124,7 @@ public class Hunt : MonoBehaviour
 
     public void OnNewSnareOrbEvent()
     {
-        GameObject newOrb = Instantiate(snareParticleEffect, snareOrigin.position, Quaternion.identity) as GameObject;
+        GameObject newOrb = Instantiate(snareParticleEffect, snareOrigin.position, Quaternion.identity);
         newOrb.transform.SetParent(snareOrigin);
     }
 
@@ -186,7 +186,7 @@ public class Hunt : MonoBehaviour
 	{
 		if (Physics.Raycast(myTransform.TransformPoint(0f, 0f, 1f), myTransform.forward, out hit, 2f) && hit.transform.CompareTag("Environment"))
 		{
-			GameObject newGlyph = Instantiate(glyphEffect, hit.point + hit.normal, Quaternion.FromToRotation(Vector3.up, hit.normal)) as GameObject;
+			GameObject newGlyph = Instantiate(glyphEffect, hit.point + hit.normal, Quaternion.FromToRotation(Vector3.up, hit.normal));
 			newGlyph.GetComponentInChildren<GlyphTrap>().glyphDamage = glyphDamage;
 			playerMaster.CallPlayerSpendsEnergyEvent(2);
 		}

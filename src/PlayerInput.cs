@@ -29,7 +29,6 @@ public class PlayerInput : MonoBehaviour
       if (shouldSendData == true)
       {
          dataSendTimer += Time.deltaTime;
-         var temp = dataSendTimer;
       }
 
       if (Input.GetKeyDown(KeyCode.Tab))

@@ -47,8 +47,7 @@ public class PlayerPickUp : MonoBehaviour
         if (collision.gameObject.tag == "Collectable")
         {
             collision.gameObject.SetActive(false);
-            Item temp = collision.gameObject.GetComponent<Item>();
-            gameEventMaster.CallPlayerGainsCollectableEvent(temp);
+            gameEventMaster.CallPlayerGainsCollectableEvent(collision.gameObject.GetComponent<Item>());
             gameEventMaster.CallPlayerAddScore(10);
         }
     }  
